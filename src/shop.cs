@@ -185,6 +185,8 @@ public class shop : MonoBehaviour
         PlayerPrefs.SetInt("FrozenBolt", 0);
         PlayerPrefs.SetInt("Pack", 0);
         PlayerPrefs.SetInt("FeyHealt", 0);
+        for (int i = 0; i < UpgradeHero.Length; i++)
+            UpgradeHero[i] = 0;   // улучшения с нуля
         for (int i = 0; i < Global.slot.Length; i++)
             Global.slot[i] = 0;   // обнуление слотов
         // A new game starts with four unlocked inventory slots.
