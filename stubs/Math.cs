@@ -46,7 +46,7 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-        public static Quaternion operator *(Quaternion a, Quaternion b)
+        internal static Quaternion mul(Quaternion a, Quaternion b)
         {
             return new Quaternion(
                 a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -58,7 +58,7 @@ namespace UnityEngine
         // Degrees about z, then x, then y, as the engine applies Euler angles.
         internal static Quaternion euler(Vector3 e)
         {
-            return axis(0, 1, 0, e.y) * axis(1, 0, 0, e.x) * axis(0, 0, 1, e.z);
+            return mul(mul(axis(0, 1, 0, e.y), axis(1, 0, 0, e.x)), axis(0, 0, 1, e.z));
         }
 
         static Quaternion axis(float x, float y, float z, float degrees)

@@ -282,7 +282,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulerAngles)
         {
-            rotation = rotation * Quaternion.euler(eulerAngles);
+            rotation = Quaternion.mul(rotation, Quaternion.euler(eulerAngles));
         }
 
         // Walks the live child list by index: a child added during the walk is still visited.
