@@ -125,9 +125,12 @@ public static class program {
 		if (cells.Count==0) return;
 		int x0=cells.Keys.Min(c => c.Item1), x1=cells.Keys.Max(c => c.Item1);
 		int y0=cells.Keys.Min(c => c.Item2), y1=cells.Keys.Max(c => c.Item2);
-		Console.WriteLine(zone.name+" (x "+x0+".."+x1+"):");
+		string head="  y | x";
+		for (int x=x0;x<=x1;x++) head+=x.ToString().PadLeft(3);
+		Console.WriteLine(zone.name+":");
+		Console.WriteLine(head);
 		for (int y=y1;y>=y0;y--) {
-			string row=y.ToString().PadLeft(3)+" |";
+			string row=y.ToString().PadLeft(3)+" |  ";
 			for (int x=x0;x<=x1;x++) row+=" "+(cells.TryGetValue((x,y),out string c) ? c : "  ");
 			Console.WriteLine(row);
 		}

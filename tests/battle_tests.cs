@@ -80,7 +80,7 @@ public class battle_tests : play {
 		Assert.Equal(100-60,bg.LifeEnemy);
 		Assert.Contains("balls",sounds.ToString());
 
-		// Thunder: ten a chain, doubled for more than three balls.
+		// Thunder deals its damage once a chain, doubled for more than three balls.
 		wait(2);
 		c=chain(4);
 		c.ForEach(t => paint(t,1));

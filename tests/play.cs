@@ -23,7 +23,6 @@ public abstract class play : IDisposable {
 		foreach (var f in start) f.Key.SetValue(null,f.Value is Array a ? a.Clone() : f.Value);
 		PlayerPrefs.path=Path.Combine(Path.GetTempPath(),"gems-tests-playerprefs.txt");
 		File.Delete(PlayerPrefs.path);
-		PlayerPrefs.path=PlayerPrefs.path;
 		Console.SetOut(sounds);
 		UnityEngine.Random.seed=7;
 	}
