@@ -16,7 +16,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<GameObject, float>> doomed = new List<KeyValuePair<GameObject, float>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        public static float frameTime = 0.02f;
+        public const float frameTime = 0.02f;
 
         // Takes an object and its children out of the scene, as a prefab: never updated, found,
         // hit or moved; Instantiate makes scene copies of it.
@@ -113,7 +113,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime { get; internal set; } = 0.02f;
+        public static float deltaTime { get; internal set; } = Engine.frameTime;
         public static float time { get; internal set; }
     }
 

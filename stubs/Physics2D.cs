@@ -94,13 +94,9 @@ namespace UnityEngine
         internal static readonly HashSet<int> ignored = new HashSet<int>();
 
         // As the editor's collision matrix: bodies on these two layers pass through each other.
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
-            if (ignore)
-                ignored.Add(key);
-            else
-                ignored.Remove(key);
+            ignored.Add(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
         }
 
         static bool collide(int layer1, int layer2)

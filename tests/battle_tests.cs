@@ -190,4 +190,16 @@ public class battle_tests : play {
 		wait(1.1f);
 		Assert.Equal(35,s.get_damage(0));
 	}
+
+	[Fact]
+	public void bad_command_lines_change_nothing(){
+		scenes.battle();
+		float time=Time.time;
+		Assert.NotNull(program.run("jump"));
+		Assert.NotNull(program.run("click 1"));
+		Assert.NotNull(program.run("wait x"));
+		Assert.NotNull(program.run("lang 7"));
+		Assert.Equal(time,Time.time);
+		Assert.Equal(0,Global.Select_Language);
+	}
 }
