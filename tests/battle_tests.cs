@@ -81,18 +81,14 @@ public class battle_tests : play {
 		Assert.Contains("balls",sounds.ToString());
 
 		// Thunder deals its damage once a chain, doubled for more than three balls.
-		wait(2);
-		c=chain(4);
-		c.ForEach(t => paint(t,1));
-		drag(c);
-		Assert.Equal("-20",popup());
-		Assert.Equal(20,bg.LifeEnemy);
-		wait(2);
-		c=chain(3);
-		c.ForEach(t => paint(t,1));
-		drag(c);
-		Assert.Equal("-10",popup());
-		Assert.Equal(10,bg.LifeEnemy);
+		foreach (var (n,hit,life) in new[]{(4,"-20",20),(3,"-10",10)}) {
+			wait(2);
+			c=chain(n);
+			c.ForEach(t => paint(t,1));
+			drag(c);
+			Assert.Equal(hit,popup());
+			Assert.Equal(life,bg.LifeEnemy);
+		}
 
 		// One ball alone goes back with its bubble hidden.
 		wait(2);
