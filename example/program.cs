@@ -9,8 +9,8 @@ using UnityEngine;
 // its frames through the Unity stand-in, feeds the mouse from typed commands and prints the screen.
 public static class program {
 
-	static gemsgame gems;
-	static match3 board;
+	public static gemsgame gems;
+	public static match3 board;
 
 	public static int Main(string[] args){
 		string scene=args.Length>0 ? args[0] : "";
@@ -81,15 +81,16 @@ public static class program {
 		Engine.Step();
 	}
 
-	static void show(string sounds){
+	public static void show(string sounds){
 		Console.WriteLine("---- time "+Time.time.ToString("0.00",CultureInfo.InvariantCulture));
 		if (gems!=null) {
-			grid(gems.goZonaBalls,gems.goBalls);
-			grid(gems.goZonaUpBalls,gems.goBalls);
+			grid(gems.goZonaBalls,gems.goBalls,true,null);
+			grid(gems.goZonaUpBalls,gems.goBalls,true,null);
 		}
 		if (board!=null) {
-			grid(board.goZonaBalls,board.goBalls);
-			grid(board.goZonaFloor,board.goFloor);
+			var hints=UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name==board.goEffectHelp.name+"(Clone)").Select(cell);
+			grid(board.goZonaBalls,board.goBalls,false,hints.ToHashSet());
+			grid(board.goZonaFloor,board.goFloor,false,null);
 		}
 		foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 			if (t.name!="text" && t.text!="") Console.WriteLine(t.name+": "+t.text);
@@ -102,16 +103,19 @@ public static class program {
 				+", level "+Global.livel+"/"+Global.pod_level);
 			Console.WriteLine("upgrades ["+string.Join(" ",s.UpgradeHero)+"], slots ["+string.Join(" ",Global.slot)
 				+"] with "+Global.slotunlock+" unlocked, shop "+(s.gameObject.activeSelf ? "open" : "shut")
-				+", dialog "+(s.gDialog.activeSelf ? Global.dialog_game.ToString() : "shut"));
+				+", dialog "+(s.gDialog.activeSelf ? Global.dialog_game.ToString() : "shut")
+				+(GameObject.FindGameObjectWithTag("fade")?.name=="maps" ? ", fade maps (exit to the map)" : ""));
 		}
 		if (board!=null) Console.WriteLine("match3.StateGame "+board.StateGame);
 		string played=string.Join(", ",sounds.Split('\n',StringSplitOptions.RemoveEmptyEntries|StringSplitOptions.TrimEntries));
 		if (played!="") Console.WriteLine("sounds: "+played);
 	}
 
-	// A zone's balls or tiles as letters, one unit a cell: the first letter of the kind's prefab
-	// (a tile's stage digit), then the first letter of a bonus name, lower case ("." for none).
-	static void grid(GameObject zone, GameObject[] kinds){
+	// A zone's balls or tiles as letters, each in the half-unit cell nearest its centre, so that a
+	// click at the cell's x and y lands within 0.36 of it: every row and column in between, or
+	// only those holding something. A cell is the first letter of the kind's prefab (a tile's stage
+	// digit), then the first letter of a bonus name, lower case ("." for none), then "*" under a hint.
+	static void grid(GameObject zone, GameObject[] kinds, bool every, HashSet<(int,int)> marks){
 		var cells=new Dictionary<(int,int),string>();
 		foreach (Transform t in zone.transform) {
 			SpriteRenderer sr=t.GetComponent<SpriteRenderer>();
@@ -120,19 +124,24 @@ public static class program {
 			if (kind==null) continue;
 			string bonus=t.name.EndsWith("(Clone)") ? "." : t.name.Substring(0,1).ToLower();
 			char letter=char.IsDigit(kind.name[kind.name.Length-1]) ? kind.name[kind.name.Length-1] : char.ToUpper(kind.name[0]);
-			cells[((int)Math.Floor(t.position.x),(int)Math.Floor(t.position.y))]=letter+bonus;
+			cells[cell(t)]=letter+bonus+(marks!=null && marks.Contains(cell(t)) ? "*" : "");
 		}
 		if (cells.Count==0) return;
-		int x0=cells.Keys.Min(c => c.Item1), x1=cells.Keys.Max(c => c.Item1);
-		int y0=cells.Keys.Min(c => c.Item2), y1=cells.Keys.Max(c => c.Item2);
-		string head="  y | x";
-		for (int x=x0;x<=x1;x++) head+=x.ToString().PadLeft(3);
-		Console.WriteLine(zone.name+":");
-		Console.WriteLine(head);
-		for (int y=y1;y>=y0;y--) {
-			string row=y.ToString().PadLeft(3)+" |  ";
-			for (int x=x0;x<=x1;x++) row+=" "+(cells.TryGetValue((x,y),out string c) ? c : "  ");
-			Console.WriteLine(row);
+		var xs=cells.Keys.Select(c => c.Item1).Distinct().OrderBy(x => x).ToList();
+		var ys=cells.Keys.Select(c => c.Item2).Distinct().OrderByDescending(y => y).ToList();
+		if (every) {
+			xs=Enumerable.Range(xs[0],xs[xs.Count-1]-xs[0]+1).ToList();
+			ys=Enumerable.Range(ys[ys.Count-1],ys[0]-ys[ys.Count-1]+1).Reverse().ToList();
 		}
+		Console.WriteLine(zone.name+":");
+		Console.WriteLine("    y | x"+string.Concat(xs.Select(x => (x/2f).ToString(CultureInfo.InvariantCulture).PadLeft(5))));
+		foreach (int y in ys)
+			Console.WriteLine((y/2f).ToString(CultureInfo.InvariantCulture).PadLeft(5)+" |  "
+				+string.Concat(xs.Select(x => (cells.TryGetValue((x,y),out string c) ? c : "").PadLeft(5))));
+	}
+
+	// The half-unit cell nearest a point, in half units.
+	static (int,int) cell(Transform t){
+		return ((int)Math.Round(t.position.x*2),(int)Math.Round(t.position.y*2));
 	}
 }
