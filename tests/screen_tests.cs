@@ -34,7 +34,7 @@ public class screen_tests : play {
 			var board=read("zona_balls").Where(c => c.cell[0]!='K').ToList();
 			var chain=new List<(float x,float y,string cell)>();
 			foreach (var a in board) {
-				var path=new List<(float x,float y,string cell)>{a};
+				var path=new[]{a}.ToList();
 				(float x,float y,string cell) next;
 				while (path.Count<3 && (next=board.FirstOrDefault(b => !path.Contains(b) && b.cell[0]==a.cell[0]
 					&& Math.Abs(b.x-path[^1].x)<=1 && Math.Abs(b.y-path[^1].y)<=1)).cell!=null)
@@ -47,7 +47,8 @@ public class screen_tests : play {
 				Engine.Step();
 			}
 			Assert.Equal(chain.Count,balls(program.gems.goZonaUpBalls).Count);
-			run("click "+chain[^1].x.ToString(CultureInfo.InvariantCulture)+" "+chain[^1].y.ToString(CultureInfo.InvariantCulture));
+			Input.SetMouse(chain[^1].x,chain[^1].y,false);
+			Engine.Step();
 			wait(1);
 		}
 		Assert.Equal(1,Global.pod_level);
