@@ -168,7 +168,7 @@ public static class scenes {
 		game.goZonaBalls=box(obj("zona_balls",0,10,mt),6,1,false);
 		game.goZonaAnimate=obj("zona_animate",0,10,mt);
 		game.goZonaDestroy=obj("zona_destroy",0,10,mt);
-		game.goZonaFloor=box(obj("zona_floor",0,7,mt),6,6,false);
+		game.goZonaFloor=box(obj("zona_floor",0,3.5f,mt),6,6,false);
 		box(obj("ground",0,0,mt),8,1,true);
 
 		string[] kinds={"red","green","blue","yellow","purple","white"};

@@ -78,9 +78,9 @@ public class gemsgame : MonoBehaviour {
 		if (nSplitballs <1)
 			return;
 		
-		// nSplitballs/2 is integer division: a 5-unit zone with radius 0.5 gives rad 1 and 5
-		// columns, so x starts 2 units left of the zone centre.
-		float nX=goZonaBalls.transform.position.x- nSplitballs/2;
+		// The first column's centre: a 5-unit zone with radius 0.5 gives rad 1 and 5 columns, so x
+		// starts 2 units left of the zone centre.
+		float nX=goZonaBalls.transform.position.x- (nSplitballs-1)*rad/2;
 
 			nX+= (Random.Range (0, nSplitballs) * (rad / nSplitballs));
 			
@@ -214,7 +214,9 @@ public class gemsgame : MonoBehaviour {
 
 
 				// Seeding with the instance id makes each ball roll the same target height every
-				// frame, so it keeps one steady destination while it flies.
+				// frame, so it keeps one steady destination while it flies; the generator's own
+				// state is put back afterwards for the balls still to spawn.
+				Random.State keep=Random.state;
 				Random.seed =t.GetInstanceID();
 				float pY=goZonaBalls.transform.position.y- Random.Range(1,5)*0.8f;
 				
@@ -226,6 +228,7 @@ public class gemsgame : MonoBehaviour {
 					// the ball is removed only within 1 unit of it vertically.
 					t.position= Vector3.MoveTowards 	(t.position,temp	, (Random.Range(0,10))*0.05f+0.1f);
 					}
+				Random.state=keep;
 				
 				if ((typeExplosion==0)|| (Mathf.Abs(pY-t.position.y)<1)) {
 

@@ -129,10 +129,9 @@ public class match3 : MonoBehaviour
         int nXFIoor = (int)(v2.x / radiusX2Ball);
         int nYFIoor = (int)(v2.y / radiusX2Ball); //Опрелеяем расстояние кокого диаметра шарики
 
-        // Halving the whole expression also halves the zone position. This places the first tile's
-        // centre half a diameter in from the left edge only when the zone sits at the origin.
-        float x_Pos = (goZonaFloor.transform.position.x - v2.x + radiusX2Ball) / 2; //Определяем первый шарик по X
-        float y_Pos = (goZonaFloor.transform.position.y + v2.y - radiusX2Ball) / 2; //Определяем первый шарик по Y
+        // The first tile's centre sits half a diameter in from the zone's top left corner.
+        float x_Pos = goZonaFloor.transform.position.x + (radiusX2Ball - v2.x) / 2; //Определяем первый шарик по X
+        float y_Pos = goZonaFloor.transform.position.y + (v2.y - radiusX2Ball) / 2; //Определяем первый шарик по Y
 
         for (int y = 0; y < nYFIoor; y++)
         {
@@ -152,9 +151,9 @@ public class match3 : MonoBehaviour
             }
         }
 
-        // Each tile must be worn down nFloor + 1 times before it is gone. For example, 10 tiles
-        // with nFloor 2 give a counter of 30.
-        FloorNum = FloorNum + (FloorNum * nFloor);
+        // Each tile must be worn down once per stage of the picked prefab before it is gone. For
+        // example, 10 tiles with nFloor 2 give a counter of 30.
+        FloorNum = FloorNum + (FloorNum * (nFloor % goFloor.Length));
         SetTxtFloor();
     }
 
@@ -306,7 +305,7 @@ public class match3 : MonoBehaviour
         if (nXIoor < 1) //нельзя игру вести
             return;
 
-        float x_Pos = goZonaBalls.transform.position.x - (nXIoor / 2);
+        float x_Pos = goZonaBalls.transform.position.x - (nXIoor * radiusX2Ball / 2);
         //позиция по X
         x_Pos = x_Pos + ((nBalls % nXIoor) * radiusX2Ball); //прибаляем количества шариков
         x_Pos = x_Pos + (radiusX2Ball * 0.5f); //корректируем позицию шарика
@@ -911,7 +910,7 @@ public class match3 : MonoBehaviour
             testMatch3(false);
             foreach (Transform child in goZonaDestroy.transform)
             {
-                if (child.GetInstanceID() == oTransform.GetInstanceID())
+                if (!yesMatch && child.GetInstanceID() == oTransform.GetInstanceID())
                 {
                     //если нашли, меняем имена местами
                     yesMatch = true;
@@ -920,7 +919,7 @@ public class match3 : MonoBehaviour
                     PreviousBall.name = s;
                 }
 
-                if (child.GetInstanceID() == PreviousBall.transform.GetInstanceID())
+                if (!yesMatch && child.GetInstanceID() == PreviousBall.transform.GetInstanceID())
                 {
                     yesMatch = true;
                     string s = oTransform.name;

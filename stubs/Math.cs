@@ -88,12 +88,22 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rolls = new System.Random();
+        // The generator's whole state, a value: putting a kept one back gives the same rolls again.
+        public struct State { internal ulong s; }
+
+        public static State state = new State { s = (ulong)System.Random.Shared.NextInt64() };
 
         // Reseeding gives the same rolls again.
-        public static int seed { set { rolls = new System.Random(value); } }
+        public static int seed { set { state.s = (ulong)value; } }
 
-        // max is excluded; min comes back when the range is empty.
-        public static int Range(int min, int max) { return max <= min ? min : rolls.Next(min, max); }
+        // max is excluded; min comes back when the range is empty. A splitmix64 step.
+        public static int Range(int min, int max)
+        {
+            if (max <= min) return min;
+            ulong z = state.s += 0x9E3779B97F4A7C15UL;
+            z = (z ^ (z >> 30)) * 0xBF58476D1CE4E5B9UL;
+            z = (z ^ (z >> 27)) * 0x94D049BB133111EBUL;
+            return min + (int)((z ^ (z >> 31)) % (ulong)((long)max - min));
+        }
     }
 }

@@ -66,6 +66,21 @@ public class battle_tests : play {
 		}
 		wait(2);
 		Assert.Equal(game.maxBallScena,balls(game.goZonaBalls).Count);
+
+		// Balls that spawn while a chain flies up still land at fresh places.
+		game.typeExplosion=1;
+		game.maxBallScena+=10;
+		game.timeCreateBalls=0;
+		drag(chain(3));
+		var spawned=new List<float>();
+		for (int i=0;i<5;i++) {
+			List<Transform> before=balls(game.goZonaBalls);
+			frames(1);
+			Assert.NotEmpty(game.goZonaFlightBalls.transform.Cast<Transform>());
+			spawned.AddRange(balls(game.goZonaBalls).Except(before).Select(t => t.position.x));
+		}
+		Assert.Equal(5,spawned.Count);
+		Assert.True(spawned.Distinct().Count()>1);
 	}
 
 	[Fact]

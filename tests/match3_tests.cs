@@ -84,6 +84,16 @@ public class match3_tests : play {
 				Assert.NotNull(ball(col,row));
 		Assert.Equal(36,balls(game.goZonaBalls).Count);
 		Assert.All(tiles,t => Assert.NotNull(ball((int)(t.position.x+2.5f),(int)t.position.y-1)));
+
+		// Five columns at x -2..2 over five columns of tiles.
+		game=scenes.match3();
+		game.goZonaBalls.GetComponent<BoxCollider2D>().size=new Vector2(5,1);
+		game.goZonaFloor.GetComponent<BoxCollider2D>().size=new Vector2(5,6);
+		game.InitStart(0);
+		wait(8);
+		tiles=game.goZonaFloor.transform.Cast<Transform>().ToList();
+		Assert.Equal(30,tiles.Count);
+		Assert.All(tiles,t => Assert.Contains(balls(game.goZonaBalls),b => b.position.x==t.position.x && b.position.y==t.position.y));
 	}
 
 	[Fact]
@@ -156,15 +166,13 @@ public class match3_tests : play {
 		Assert.Equal((floor-3).ToString(),text(game.goTxtNumFloor));
 		Assert.Equal(before.Select(t => "floor"+(t[5]-'1')),Enumerable.Range(0,3).Select(tile));
 
-		// One tile under column 0, row 0, two stages from gone.
-		game=scenes.match3();
-		game.goZonaFloor.transform.position=new Vector3(-5,2,0);
+		// One tile under column 0, row 0; nFloor 4 wraps to the second of the three prefabs, two
+		// stages from gone.
+		open();
+		game.goZonaFloor.transform.position=new Vector3(-2.5f,1,0);
 		game.goZonaFloor.GetComponent<BoxCollider2D>().size=new Vector2(1,1);
-		game.nFloor=1;
+		game.nFloor=4;
 		game.InitStart(0);
-		game.ElectricRandom=game.ThunderRandom=game.WatchRandom=game.bombRandom=0;
-		game.timeHelpCpuMatch3=1000;
-		settle();
 		Assert.Equal("2",text(game.goTxtNumFloor));
 		one_move();
 		swap_row0();
@@ -203,6 +211,7 @@ public class match3_tests : play {
 	[Fact]
 	public void M6_timer_warns_at_ten_seconds_and_ends_the_game(){
 		game=scenes.match3();
+		game.WatchRandom=0;
 		frames(1);
 		Assert.Equal("01:59",text(game.goPrefabTime));
 		game.iTimeSec=12;
