@@ -16,8 +16,8 @@ public class battlegame : MonoBehaviour {
 		LifeEnemy=lifeEnemy+lifeEnemyLevel*Global.livel+lifeEnemyPodLevel*Global.pod_level;
 	}
 
-	public void attack_fireball(int nid, int id){
-		attack(gShop.GetComponent<shop>().get_damage(id)*nid);
+	public void attack_fireball(int nRemoved, int id){
+		attack(gShop.GetComponent<shop>().get_damage(id)*nRemoved);
 	}
 
 	public void attack_thunderbolt(float damage){

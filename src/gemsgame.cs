@@ -165,7 +165,7 @@ public class gemsgame : MonoBehaviour {
 
 	
 	void FlightBalls(){
-		int nid=0;
+		int nRemoved=0;
 		int id_goBallProperty=0;
 		float nXpos=0,nYpos=0;
 		
@@ -239,7 +239,7 @@ public class gemsgame : MonoBehaviour {
 						
 						// Only the first removed ball sets the colour index. The last goBalls
 						// entry is never compared, and an unmatched colour leaves index 0.
-						if (nid==0)
+						if (nRemoved==0)
 						for (int i=0;i<goBalls.Length-1;i++) {
                           if (goBalls[i].GetComponent<SpriteRenderer>().color==
                               t.GetComponent<SpriteRenderer>().color) {
@@ -250,7 +250,7 @@ public class gemsgame : MonoBehaviour {
 
 						nXpos=t.position.x;
 						nYpos=t.position.y;
-						nid++;
+						nRemoved++;
 						nBalls--;
 
 						Destroy(t.gameObject);
@@ -259,7 +259,7 @@ public class gemsgame : MonoBehaviour {
 				}
 			}
 
-		if (nid >0) 
+		if (nRemoved >0) 
 		{
 			temp.x=nXpos;temp.y=nYpos;
 			temp.z=gEffectDamage.transform.position.z;
@@ -271,7 +271,7 @@ public class gemsgame : MonoBehaviour {
 					// other kinds scale damage by the ball count.
 					case 1 :
 						float tempf=gShop.GetComponent<shop>().get_damage(id_goBallProperty);
-						if (nid>3) tempf*=2;
+						if (nRemoved>3) tempf*=2;
 						g.transform.FindChild("damage").GetComponent<TextMesh>().text=
 							string.Format(Global.shop_damage[Global.Select_Language],
 								tempf);
@@ -280,15 +280,15 @@ public class gemsgame : MonoBehaviour {
 					default:
 						g.transform.FindChild("damage").GetComponent<TextMesh>().text=
 							string.Format(Global.shop_damage[Global.Select_Language],
-								gShop.GetComponent<shop>().get_damage(id_goBallProperty)*nid);
-						bg.attack_fireball( nid,id_goBallProperty);
+								gShop.GetComponent<shop>().get_damage(id_goBallProperty)*nRemoved);
+						bg.attack_fireball( nRemoved,id_goBallProperty);
 						break;
 				}
 
 			}
 		// One or two balls play Sound[0], three or more play Sound[1].
-		if ((nid>0) && (nid <3)) AudioSource.PlayClipAtPoint(Sound[0], goZonaFlightBalls.transform.position  );
-		else  if ((nid>2)) AudioSource.PlayClipAtPoint(Sound[1], goZonaFlightBalls.transform.position  );
+		if ((nRemoved>0) && (nRemoved <3)) AudioSource.PlayClipAtPoint(Sound[0], goZonaFlightBalls.transform.position  );
+		else  if ((nRemoved>2)) AudioSource.PlayClipAtPoint(Sound[1], goZonaFlightBalls.transform.position  );
 		}
 
 	

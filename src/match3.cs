@@ -126,21 +126,21 @@ public class match3 : MonoBehaviour
         FloorNum = 0;
         Vector2 v2 = goZonaFloor.transform.GetComponent<BoxCollider2D>().size; //размер коллайдера
         radiusX2Ball = goBalls[0].GetComponent<CircleCollider2D>().radius * 2;
-        int nXFIoor = (int)(v2.x / radiusX2Ball);
-        int nYFIoor = (int)(v2.y / radiusX2Ball); //Опрелеяем расстояние кокого диаметра шарики
+        int nXFloor = (int)(v2.x / radiusX2Ball);
+        int nYFloor = (int)(v2.y / radiusX2Ball); //Опрелеяем расстояние кокого диаметра шарики
 
         // The first tile's centre sits half a diameter in from the zone's top left corner.
         float x_Pos = goZonaFloor.transform.position.x + (radiusX2Ball - v2.x) / 2; //Определяем первый шарик по X
         float y_Pos = goZonaFloor.transform.position.y + (v2.y - radiusX2Ball) / 2; //Определяем первый шарик по Y
 
-        for (int y = 0; y < nYFIoor; y++)
+        for (int y = 0; y < nYFloor; y++)
         {
-            for (int x = 0; x < nXFIoor; x++)
+            for (int x = 0; x < nXFloor; x++)
             {
                 // The tile prefab is picked by wrapping nFloor over the available tiles, so an
                 // nFloor larger than the array still picks a valid entry.
-                int nGer = nFloor % goFloor.Length; //По идеии это будет уровень пола сложности nFloor
-                GameObject goFloorXxY = (GameObject) Instantiate(goFloor[nGer], //пол
+                int id_goFloor = nFloor % goFloor.Length; //По идеии это будет уровень пола сложности nFloor
+                GameObject goFloorXxY = (GameObject) Instantiate(goFloor[id_goFloor], //пол
                     new Vector3(
                         x_Pos + x * (radiusX2Ball), // X
                         y_Pos - y * (radiusX2Ball), // Y
@@ -197,7 +197,7 @@ public class match3 : MonoBehaviour
         // At most one bonus is applied per ball. The checks run in a fixed order, so the later
         // bonuses are rolled only when the earlier ones missed, and their real rates fall below
         // their settings.
-        bool traitor = false;
+        bool hasBonus = false;
         // электричество: такой шарик нельзя двигать
         int random_value = UnityEngine.Random.Range(0, 100);
         if (ElectricRandom > 0 &&
@@ -211,13 +211,13 @@ public class match3 : MonoBehaviour
             // Bonuses are recognised elsewhere only by the object's name, so renaming the ball is
             // what makes it special.
             goBall.name = ElectricName;
-            traitor = true;
+            hasBonus = true;
         }
 
         // взрыв смежных по бокам шариков 
         random_value = UnityEngine.Random.Range(0, 100);
         if (bombRandom > 0 &&
-            traitor == false &&
+            hasBonus == false &&
             random_value < bombRandom)
         {
             GameObject goBomb = (GameObject) Instantiate(goPrefabBomb,
@@ -228,13 +228,13 @@ public class match3 : MonoBehaviour
             goBomb.transform.parent = goBall.transform;
             goBomb.name = bombName;
             goBall.name = bombName;
-            traitor = true;
+            hasBonus = true;
         }
 
         // взрыв по строкам 
         random_value = UnityEngine.Random.Range(0, 100);
         if (ThunderRandom > 0 &&
-            traitor == false &&
+            hasBonus == false &&
             random_value < ThunderRandom)
         {
             GameObject goThunder = (GameObject) Instantiate(goPrefabThunder,
@@ -245,13 +245,13 @@ public class match3 : MonoBehaviour
             goThunder.transform.parent = goBall.transform;
             goThunder.name = ThunderName;
             goBall.name = ThunderName;
-            traitor = true;
+            hasBonus = true;
         }
 
         // добавляет время на таймер
         random_value = UnityEngine.Random.Range(0, 100);
         if (WatchRandom > 0 &&
-            traitor == false &&
+            hasBonus == false &&
             random_value < WatchRandom)
         {
             GameObject goWatch = (GameObject) Instantiate(goPrefabWatch,
@@ -262,7 +262,7 @@ public class match3 : MonoBehaviour
             goWatch.transform.parent = goBall.transform;
             goWatch.name = WatchName;
             goBall.name = WatchName;
-            traitor = true;
+            hasBonus = true;
         }
 
         return goBall;
@@ -301,13 +301,13 @@ public class match3 : MonoBehaviour
 
         Vector2 v2 = goZonaBalls.GetComponent<BoxCollider2D>().size; //размер коллайдера
         radiusX2Ball = goBalls[id_goBalls].GetComponent<CircleCollider2D>().radius * 2;
-        int nXIoor = (int)(v2.x / radiusX2Ball);
-        if (nXIoor < 1) //нельзя игру вести
+        int nXBalls = (int)(v2.x / radiusX2Ball);
+        if (nXBalls < 1) //нельзя игру вести
             return;
 
-        float x_Pos = goZonaBalls.transform.position.x - (nXIoor * radiusX2Ball / 2);
+        float x_Pos = goZonaBalls.transform.position.x - (nXBalls * radiusX2Ball / 2);
         //позиция по X
-        x_Pos = x_Pos + ((nBalls % nXIoor) * radiusX2Ball); //прибаляем количества шариков
+        x_Pos = x_Pos + ((nBalls % nXBalls) * radiusX2Ball); //прибаляем количества шариков
         x_Pos = x_Pos + (radiusX2Ball * 0.5f); //корректируем позицию шарика
 
         creatOneBall(id_goBalls,
@@ -813,7 +813,7 @@ public class match3 : MonoBehaviour
                     float x1 = Convert.ToSingle(value[3]);
                     float y1 = Convert.ToSingle(value[4]);
                     //---------------
-                    float radiusBall = radiusX2Ball * 0.1f;
+                    float arrivalDistance = radiusX2Ball * 0.1f;
                     float xTo = 0f;
                     float yTo = 0f;
                     // The forward leg runs while the end point has both coordinates non-zero; a
@@ -841,7 +841,7 @@ public class match3 : MonoBehaviour
 
                     // Arrival is within a tenth of a diameter on both axes; for example, with a
                     // diameter of 1 the clone must be closer than 0.1 to its target.
-                    if (xTo < radiusBall && yTo < radiusBall)
+                    if (xTo < arrivalDistance && yTo < arrivalDistance)
                     { //Конечное позиционирование после анимации шариков
                         // With no stored start the clone is finished, so it hands its children to
                         // the real ball. Otherwise, if the forward leg is done, the name is

@@ -299,7 +299,7 @@ public class shop : MonoBehaviour
     }
     bool set_slot(int id)
     {
-        bool bTrue = false;
+        bool bFound = false;
         
         // Only unlocked slots are searched. A slot holding 0 is empty, and the first empty one
         // takes the id. Returns false when all unlocked slots are full.
@@ -308,12 +308,12 @@ public class shop : MonoBehaviour
             if (Global.slot[i] == 0)
             {
                 Global.slot[i] = id;
-                bTrue = true;
+                bFound = true;
                 break;
             }
         }
 
-        return bTrue;
+        return bFound;
     }
 
     void OnEnable()
@@ -440,17 +440,17 @@ public class shop : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            RaycastHit2D collider = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 
-            if (collider)
+            if (hit)
             {
                 for (int i = 0; i < itemUpgrade.Length; i++)
                 {
                     // Clicking the item that is already selected does nothing, and no sound plays.
-                    if (collider.transform == itemUpgrade[i].transform && i != select_item)
+                    if (hit.transform == itemUpgrade[i].transform && i != select_item)
                     {
                         select_item = i;
-                        selectLight.transform.position = sVector3(collider.transform.position.x, collider.transform.position.y, selectLight.transform.position.z);
+                        selectLight.transform.position = sVector3(hit.transform.position.x, hit.transform.position.y, selectLight.transform.position.z);
                         set_txt_select_item();
                         set_color_flowers();
                         AudioSource.PlayClipAtPoint(Sound[1], transform.position);
@@ -460,7 +460,7 @@ public class shop : MonoBehaviour
 
                 for (int i = 0; i < button.Length; i++)
                 {
-                    if (collider.transform == button[i].transform)
+                    if (hit.transform == button[i].transform)
                     {
                         switch (i)
                         {
@@ -473,7 +473,7 @@ public class shop : MonoBehaviour
                                         AudioSource.PlayClipAtPoint(Sound[0], transform.position);
                                         set_sprite_shop(0);
                                         set_upgrade_line();
-                                        selectBlackButton.transform.position = sVector3(collider.transform.position.x, collider.transform.position.y, selectBlackButton.transform.position.z);
+                                        selectBlackButton.transform.position = sVector3(hit.transform.position.x, hit.transform.position.y, selectBlackButton.transform.position.z);
                                         set_color_flowers();
                                     }
                                 }
@@ -485,7 +485,7 @@ public class shop : MonoBehaviour
                                         AudioSource.PlayClipAtPoint(Sound[0], transform.position);
                                         set_sprite_shop(1);
                                         set_upgrade_line();
-                                        selectBlackButton.transform.position = sVector3(collider.transform.position.x, collider.transform.position.y, selectBlackButton.transform.position.z);
+                                        selectBlackButton.transform.position = sVector3(hit.transform.position.x, hit.transform.position.y, selectBlackButton.transform.position.z);
                                         set_color_flowers();
                                     }
                                 }
