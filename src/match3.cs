@@ -922,8 +922,7 @@ public class match3 : MonoBehaviour
                 if (!yesMatch && child.GetInstanceID() == PreviousBall.transform.GetInstanceID())
                 {
                     yesMatch = true;
-                    string s = oTransform.name;
-                    s = PreviousBall.name;
+                    string s = PreviousBall.name;
                     PreviousBall.name = oTransform.name;
                     oTransform.name = s;
                 }
@@ -970,7 +969,6 @@ public class match3 : MonoBehaviour
     /// </summary>
     bool HelpCpuMiniTest(Transform t, float x, float y, float radiusBall)
     {
-        bool ret = false;
         RaycastHit2D hit1 = Physics2D.Raycast(new Vector2(x, y),
             new Vector2(0, 0),
             radiusBall,
@@ -978,7 +976,6 @@ public class match3 : MonoBehaviour
         if (hit1 && hit1.transform.name != ElectricName)
         {
             Sprite spriteBall = t.GetComponent<SpriteRenderer>().sprite;
-            Sprite spriteSaved = spriteBall;
             Sprite spriteHit = hit1.transform.GetComponent<SpriteRenderer>().sprite;
 
             //Т.к мы перемещаем только спрайт красим его прям там
@@ -990,7 +987,7 @@ public class match3 : MonoBehaviour
             //--------------------------
             //т.к мы перемещаем только спрайт красим его прям там
             hit1.transform.GetComponent<SpriteRenderer>().sprite = spriteHit;
-            t.GetComponent<SpriteRenderer>().sprite = spriteSaved;
+            t.GetComponent<SpriteRenderer>().sprite = spriteBall;
             //--------------------------
             if (helpTestMatch3[0] != null)
             {
@@ -1000,7 +997,7 @@ public class match3 : MonoBehaviour
                 int indexBall = 0;
                 for (int i = 0; i < helpTestMatch3.Length; i++)
                 {
-                    if (helpTestMatch3[i].GetComponent<SpriteRenderer>().sprite == spriteSaved)
+                    if (helpTestMatch3[i].GetComponent<SpriteRenderer>().sprite == spriteBall)
                     {
                         countBall++;
                         indexBall = i;
@@ -1040,7 +1037,7 @@ public class match3 : MonoBehaviour
             }
         }
 
-        return ret;
+        return false;
     }
 
     bool HelpCpuMatch3()

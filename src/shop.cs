@@ -348,9 +348,9 @@ public class shop : MonoBehaviour
         // unit below each arrow.
         if (temp.a > 0.1f && !strelka_effect)
         {
-            GameObject inGem = (GameObject)Instantiate(strelcaEffect, sVector3(strelki[0].transform.position.x, strelki[0].transform.position.y - 0.5f, strelcaEffect.transform.position.z), strelcaEffect.transform.rotation);
+            Instantiate(strelcaEffect, sVector3(strelki[0].transform.position.x, strelki[0].transform.position.y - 0.5f, strelcaEffect.transform.position.z), strelcaEffect.transform.rotation);
 
-            inGem = (GameObject)Instantiate(strelcaEffect, sVector3(strelki[1].transform.position.x, strelki[1].transform.position.y - 0.5f, strelcaEffect.transform.position.z), strelcaEffect.transform.rotation);
+            Instantiate(strelcaEffect, sVector3(strelki[1].transform.position.x, strelki[1].transform.position.y - 0.5f, strelcaEffect.transform.position.z), strelcaEffect.transform.rotation);
 
             strelka_effect = true;
         }
