@@ -70,7 +70,7 @@ public class gemsgame : MonoBehaviour {
 				return;
 			}
 		
-		Vector2 bcs= (Vector2)goZonaBalls.GetComponent<BoxCollider2D>().size;
+		Vector2 bcs= goZonaBalls.GetComponent<BoxCollider2D>().size;
 		float rad  = goBalls[id_goBalls].GetComponent<CircleCollider2D>().radius*2;
 		
 		int nSplitballs=(int)(bcs.x/rad);
@@ -411,7 +411,7 @@ public class gemsgame : MonoBehaviour {
 		
 		if(Input.GetMouseButton(0)) {
 			
-			RaycastHit2D hit = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint (Input.mousePosition), Vector2.zero);
+			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint (Input.mousePosition), Vector2.zero);
 			
 			if(hit) {
 			

@@ -650,7 +650,7 @@ public class match3 : MonoBehaviour
                 }
 
                 //hit
-                RaycastHit2D hit = Physics2D.Raycast((Vector2) oTransform.position,
+                RaycastHit2D hit = Physics2D.Raycast(oTransform.position,
                     new Vector2(0, 0), 0, layerFloor);
                 if (hit)
                 {
@@ -948,7 +948,7 @@ public class match3 : MonoBehaviour
     {
         if (Input.GetMouseButton(0))
         {
-            RaycastHit2D hit = Physics2D.Raycast((Vector2) Camera.main.ScreenToWorldPoint(Input.mousePosition),
+            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition),
                 Vector2.zero);
             if (hit)
                 if (hit.transform.gameObject.tag == "Ball")
