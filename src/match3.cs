@@ -365,22 +365,22 @@ public class match3 : MonoBehaviour
     {
         //vertical
         RaycastHit2D hit1 = Physics2D.Raycast(new Vector2(t.position.x, t.position.y + radiusX2Ball),
-                                new Vector2(0, 0),
+                                Vector2.zero,
                                 radiusX2Ball,
                                 layerBall); // мы задаем трловие что слой это именно тот слой что нужно
         RaycastHit2D hit2 = Physics2D.Raycast(new Vector2(t.position.x, t.position.y - radiusX2Ball),
-                                new Vector2(0, 0),
+                                Vector2.zero,
                                 radiusX2Ball,
                                 layerBall);
 
         minitestMatch3(t, hit1, hit2, helpTest);
         //horizontal
         hit1 = Physics2D.Raycast(new Vector2(t.position.x - radiusX2Ball, t.position.y),
-                                new Vector2(0, 0),
+                                Vector2.zero,
                                 radiusX2Ball,
                                 layerBall);
         hit2 = Physics2D.Raycast(new Vector2(t.position.x + radiusX2Ball, t.position.y),
-                                new Vector2(0, 0),
+                                Vector2.zero,
                                 radiusX2Ball,
                                 layerBall);
 
@@ -430,7 +430,7 @@ public class match3 : MonoBehaviour
         //левая гориз
         RaycastHit2D hit1 = Physics2D.Raycast(new Vector2(
             go.transform.position.x - radiusX2Ball, go.transform.position.y),
-            new Vector2(0, 0),
+            Vector2.zero,
             0,
             layerBall);
         if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -438,7 +438,7 @@ public class match3 : MonoBehaviour
         //правая гориз
         hit1 = Physics2D.Raycast(new Vector2(
             go.transform.position.x + radiusX2Ball, go.transform.position.y),
-            new Vector2(0, 0),
+            Vector2.zero,
             0,
             layerBall);
         if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -447,7 +447,7 @@ public class match3 : MonoBehaviour
         //правая Диогональ
         hit1 = Physics2D.Raycast(new Vector2(
             go.transform.position.x + radiusX2Ball, go.transform.position.y + radiusX2Ball),
-            new Vector2(0, 0),
+            Vector2.zero,
             0,
             layerBall);
         if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -456,7 +456,7 @@ public class match3 : MonoBehaviour
         //правая диогональ низ
         hit1 = Physics2D.Raycast(new Vector2(
             go.transform.position.x + radiusX2Ball, go.transform.position.y - radiusX2Ball),
-            new Vector2(0, 0),
+            Vector2.zero,
             0,
             layerBall);
         if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -465,7 +465,7 @@ public class match3 : MonoBehaviour
         //левая Диогональ
         hit1 = Physics2D.Raycast(new Vector2(
             go.transform.position.x - radiusX2Ball, go.transform.position.y - radiusX2Ball),
-            new Vector2(0, 0),
+            Vector2.zero,
             0,
             layerBall);
         if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -474,7 +474,7 @@ public class match3 : MonoBehaviour
         //левая диоганаль вверх
         hit1 = Physics2D.Raycast(new Vector2(
             go.transform.position.x - radiusX2Ball, go.transform.position.y + radiusX2Ball),
-            new Vector2(0, 0),
+            Vector2.zero,
             0,
             layerBall);
         if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -483,7 +483,7 @@ public class match3 : MonoBehaviour
         //вниз
         hit1 = Physics2D.Raycast(new Vector2(
             go.transform.position.x, go.transform.position.y - radiusX2Ball),
-            new Vector2(0, 0),
+            Vector2.zero,
             0,
             layerBall);
         if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -492,7 +492,7 @@ public class match3 : MonoBehaviour
         //Вверх
         hit1 = Physics2D.Raycast(new Vector2(
             go.transform.position.x, go.transform.position.y + radiusX2Ball),
-            new Vector2(0, 0),
+            Vector2.zero,
             0,
             layerBall);
         if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -508,7 +508,7 @@ public class match3 : MonoBehaviour
             //левая гориз
             RaycastHit2D hit1 = Physics2D.Raycast(new Vector2(
                 go.transform.position.x - (radiusX2Ball * i), go.transform.position.y),
-                new Vector2(0, 0),
+                Vector2.zero,
                 0,
                 layerBall);
             if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -516,7 +516,7 @@ public class match3 : MonoBehaviour
             //правая гориз
             hit1 = Physics2D.Raycast(new Vector2(
                 go.transform.position.x + (radiusX2Ball * i), go.transform.position.y),
-                new Vector2(0, 0),
+                Vector2.zero,
                 0,
                 layerBall);
             if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -531,7 +531,7 @@ public class match3 : MonoBehaviour
             //вниз
             RaycastHit2D hit1 = Physics2D.Raycast(new Vector2(
                 go.transform.position.x, go.transform.position.y - (radiusX2Ball * i)),
-                new Vector2(0, 0),
+                Vector2.zero,
                 0,
                 layerBall);
             if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -540,7 +540,7 @@ public class match3 : MonoBehaviour
             //Вверх
             hit1 = Physics2D.Raycast(new Vector2(
                 go.transform.position.x, go.transform.position.y + (radiusX2Ball * i)),
-                new Vector2(0, 0),
+                Vector2.zero,
                 0,
                 layerBall);
             if (hit1 && hit1.transform.parent != goZonaDestroy.transform)
@@ -651,7 +651,7 @@ public class match3 : MonoBehaviour
 
                 //hit
                 RaycastHit2D hit = Physics2D.Raycast(oTransform.position,
-                    new Vector2(0, 0), 0, layerFloor);
+                    Vector2.zero, 0, layerFloor);
                 if (hit)
                 {
                     hit.transform.GetComponent<Animator>().Play(Animator.StringToHash("floor"));
@@ -726,7 +726,7 @@ public class match3 : MonoBehaviour
 
         if (yesMatch)
         {
-            setAnimate(tMove.GetInstanceID(), goClone, new Vector3(0, 0, 0), tMove.position);
+            setAnimate(tMove.GetInstanceID(), goClone, Vector3.zero, tMove.position);
 
         }
         else
@@ -970,7 +970,7 @@ public class match3 : MonoBehaviour
     bool HelpCpuMiniTest(Transform t, float x, float y, float radiusBall)
     {
         RaycastHit2D hit1 = Physics2D.Raycast(new Vector2(x, y),
-            new Vector2(0, 0),
+            Vector2.zero,
             radiusBall,
             layerBall);
         if (hit1 && hit1.transform.name != ElectricName)
