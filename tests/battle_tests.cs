@@ -53,7 +53,7 @@ public class battle_tests : play {
 	}
 
 	[Fact]
-	public void B1_board_fills_up_to_the_cap_with_kinds_below_difficulty(){
+	public void board_fills_up_to_the_cap_with_kinds_below_difficulty(){
 		battle(2);
 		List<Transform> all=balls(game.goZonaBalls);
 		Assert.Equal(game.maxBallScena,all.Count);
@@ -84,7 +84,7 @@ public class battle_tests : play {
 	}
 
 	[Fact]
-	public void B2_chain_of_one_colour_is_removed_and_hurts_the_enemy(){
+	public void chain_of_one_colour_is_removed_and_hurts_the_enemy(){
 		battle(1);
 		List<Transform> c=chain(4);
 		paint(c[3],1);
@@ -116,7 +116,7 @@ public class battle_tests : play {
 	}
 
 	[Fact]
-	public void B3_bomb_takes_its_square_and_stones_break_on_the_ground(){
+	public void bomb_takes_its_square_and_stones_break_on_the_ground(){
 		battle(1);
 		List<Transform> c=chain(3);
 		c[1].name="boom";
@@ -145,7 +145,7 @@ public class battle_tests : play {
 	}
 
 	[Fact]
-	public void B4_states_pause_clear_and_stop_the_board(){
+	public void states_pause_clear_and_stop_the_board(){
 		battle(2);
 		List<Transform> all=balls(game.goZonaBalls);
 		game.StateGame=3;
@@ -169,7 +169,7 @@ public class battle_tests : play {
 	}
 
 	[Fact]
-	public void B5_enough_damage_wins_the_level(){
+	public void enough_damage_wins_the_level(){
 		battle(1);
 		Assert.Equal(100,bg.LifeEnemy);
 		drag(chain(5));

@@ -72,7 +72,7 @@ public class match3_tests : play {
 	}
 
 	[Fact]
-	public void M1_floor_is_laid_and_the_board_fills_in_columns(){
+	public void floor_is_laid_and_the_board_fills_in_columns(){
 		game=scenes.match3();
 		List<Transform> tiles=game.goZonaFloor.transform.Cast<Transform>().ToList();
 		Assert.Equal(36,tiles.Count);
@@ -97,7 +97,7 @@ public class match3_tests : play {
 	}
 
 	[Fact]
-	public void M2_swaps_remove_lines_of_three_or_go_back(){
+	public void swaps_remove_lines_of_three_or_go_back(){
 		open();
 		one_move();
 		int score=game.iAllScore;
@@ -130,7 +130,7 @@ public class match3_tests : play {
 	}
 
 	[Fact]
-	public void M3_bonus_balls(){
+	public void bonus_balls(){
 		open();
 		one_move();
 		ball(0,0).name="Watch";
@@ -157,7 +157,7 @@ public class match3_tests : play {
 	}
 
 	[Fact]
-	public void M4_removals_wear_the_tiles_down_and_the_last_one_wins(){
+	public void removals_wear_the_tiles_down_and_the_last_one_wins(){
 		open();
 		one_move();
 		int floor=int.Parse(text(game.goTxtNumFloor));
@@ -186,7 +186,7 @@ public class match3_tests : play {
 	}
 
 	[Fact]
-	public void M5_hint_marks_a_move_and_a_board_with_none_is_refilled(){
+	public void hint_marks_a_move_and_a_board_with_none_is_refilled(){
 		open();
 		one_move();
 		game.timeHelpCpuMatch3=2;
@@ -209,7 +209,7 @@ public class match3_tests : play {
 	}
 
 	[Fact]
-	public void M6_timer_warns_at_ten_seconds_and_ends_the_game(){
+	public void timer_warns_at_ten_seconds_and_ends_the_game(){
 		game=scenes.match3();
 		game.WatchRandom=0;
 		frames(1);
@@ -224,7 +224,7 @@ public class match3_tests : play {
 	}
 
 	[Fact]
-	public void M7_score_counter_climbs_and_ClearZonaBalls_empties_the_board(){
+	public void score_counter_climbs_and_ClearZonaBalls_empties_the_board(){
 		open();
 		game.iAllScore+=150;
 		frames(1);

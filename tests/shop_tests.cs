@@ -21,7 +21,7 @@ public class shop_tests : play {
 	}
 
 	[Fact]
-	public void S1_texts_follow_the_language(){
+	public void texts_follow_the_language(){
 		Global.Select_Language=(int)Global.gamelanguage.lang_en;
 		open();
 		Assert.Equal("Shop",text(0));
@@ -38,7 +38,7 @@ public class shop_tests : play {
 	}
 
 	[Fact]
-	public void S2_selecting_items_and_tabs(){
+	public void selecting_items_and_tabs(){
 		open();
 		run("click 17 6");
 		Assert.Equal(1,s.select_item);
@@ -67,7 +67,7 @@ public class shop_tests : play {
 	}
 
 	[Fact]
-	public void S3_buying_upgrades(){
+	public void buying_upgrades(){
 		open();
 		Global.num_monet=2100;
 		for (int i=0;i<5;i++) run("click 25 3");
@@ -96,7 +96,7 @@ public class shop_tests : play {
 	}
 
 	[Fact]
-	public void S4_buying_consumables_fills_free_slots(){
+	public void buying_consumables_fills_free_slots(){
 		open();
 		Global.num_monet=1000;
 		run("click 18 3");
@@ -113,7 +113,7 @@ public class shop_tests : play {
 	}
 
 	[Fact]
-	public void S5_to_battle_starts_the_level_and_saves(){
+	public void to_battle_starts_the_level_and_saves(){
 		open();
 		Global.num_monet=300;
 		run("click 25 -2.8");
@@ -126,7 +126,7 @@ public class shop_tests : play {
 	}
 
 	[Fact]
-	public void S6_map_saves_and_names_the_fade(){
+	public void map_saves_and_names_the_fade(){
 		open();
 		Global.num_monet=70;
 		run("click 15 -2.8");
@@ -135,7 +135,7 @@ public class shop_tests : play {
 	}
 
 	[Fact]
-	public void S7_load_reads_back_the_saved_game(){
+	public void load_reads_back_the_saved_game(){
 		open();
 		Global.num_monet=1000;
 		run("click 25 6");
@@ -159,7 +159,7 @@ public class shop_tests : play {
 	}
 
 	[Fact]
-	public void S8_new_game_resets_the_player(){
+	public void new_game_resets_the_player(){
 		open();
 		Global.num_monet=1000;
 		run("click 25 3");
@@ -183,7 +183,7 @@ public class shop_tests : play {
 	}
 
 	[Fact]
-	public void S9_a_new_player_gets_the_opening_dialog_once(){
+	public void a_new_player_gets_the_opening_dialog_once(){
 		open();
 		Assert.True(s.gDialog.activeSelf);
 		Assert.Equal(0,Global.dialog_game);
